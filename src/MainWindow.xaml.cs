@@ -25,8 +25,7 @@ namespace DeleteUsers
         private void OpenWindowsAppsButton_Click(object sender, RoutedEventArgs e)
         {
             // Открытие окна для работы с WindowsApps
-            WindowsAppsWindow windowsAppsWindow = new WindowsAppsWindow();
-            windowsAppsWindow.ShowDialog();
+            new WindowsAppsWindow().ShowDialog();
         }
 
         private void LoadUserProfiles()
